@@ -850,7 +850,7 @@ public class ControllerNumber : MonoBehaviour {
 
     void ChangeLevel(int i)
     {
-        if (maxY < 1 && i < 0)
+        if (maxY <= 1 && i < 0)
         {
             return;
         }

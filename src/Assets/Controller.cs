@@ -505,7 +505,7 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 			for(float j=0;j<maxSize;j++){
 				for(float k=0;k<maxSize;k++){
 					name = ""+count;
-					if(dirDic[count].name != name)
+					if(dirDic[count] != CubeList[count])
 					{
 						return false;
 					}
