@@ -101,10 +101,10 @@ public static class Program {
 	// Controller1 and ControllerNumber: the board's size, the picture, and a canvas with every Button, Text,
 	// Image and RawImage field; the finished window (inactive) holds its texts and buttons
 	static MonoBehaviour PicturePuzzle(GameObject obj, GameObject cube) {
-		MonoBehaviour puzzle = (MonoBehaviour)obj.AddComponent(Type.GetType(obj.name + ", CubePuzzle"));
+		MonoBehaviour puzzle = (MonoBehaviour)obj.AddComponent(obj.name == "Controller1" ? typeof(Controller1) : typeof(ControllerNumber));
 		GameObject canvas = new GameObject("Canvas"), window = Child(canvas, "finishedWindow", Vector3.zero);
 		window.SetActive(false);
-		Material picture = new Material { name = "picture", mainTexture = new Texture { name = "blank", width = 512, height = 512 } };
+		Material picture = new Material { name = "picture", mainTexture = new Texture { width = 512, height = 512 } };
 		object[] fields = { "prefabCube", cube, "material", picture, "maxX", 1, "maxY", 3, "maxZ", 3, "finishedWindowObj", window };
 		for (int i = 0; i < fields.Length; i += 2) puzzle.GetType().GetField((string)fields[i]).SetValue(puzzle, fields[i + 1]);
 		foreach (FieldInfo f in puzzle.GetType().GetFields()) {
