@@ -140,7 +140,7 @@ public static class Program {
 			for (int i = (int)Math.Round(float.Parse(a[1]) * 60); i > 0; i--) Idle();
 			break;
 		case "show":
-			foreach (GameObject go in SceneManager.objects.ToArray())
+			foreach (GameObject go in SceneManager.objects)
 				if (go.transform.parent == null) Show(go.transform, "");
 			break;
 		case "drag":
@@ -196,7 +196,7 @@ public static class Program {
 	static void Drag(string name, float dx, float dy, int steps) {
 		BoxCollider box = null;
 		foreach (GameObject go in SceneManager.objects)
-			if (go.name == name && go.activeInHierarchy && go.GetComponent<BoxCollider>() != null) box = go.GetComponent<BoxCollider>();
+			if (go.name == name && go.activeInHierarchy) box = go.GetComponent<BoxCollider>() ?? box;
 		if (box == null) {
 			Console.WriteLine("no cube " + name + " shown");
 			return;

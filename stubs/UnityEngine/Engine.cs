@@ -128,8 +128,10 @@ namespace UnityEngine {
 
 		public static Camera main {
 			get {
-				foreach (GameObject go in SceneManager.objects)
-					if (go.GetComponent<Camera>() != null) return go.GetComponent<Camera>();
+				foreach (GameObject go in SceneManager.objects) {
+					Camera c = go.GetComponent<Camera>();
+					if (c != null) return c;
+				}
 				return null;
 			}
 		}
