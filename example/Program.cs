@@ -128,6 +128,7 @@ public static class Program {
 		Call("Update");
 		GUI.buttons.Clear();
 		Call("OnGUI");
+		SceneManager.EndFrame();
 	}
 
 	static void Idle() => Frame(EventType.Repaint, Input.mousePosition);
@@ -165,8 +166,11 @@ public static class Program {
 			float d = float.Parse(a[1]) / 2;
 			Input.touches = new[] { Finger(centre.x - 100, centre.y, TouchPhase.Began), Finger(centre.x + 100, centre.y, TouchPhase.Began) };
 			Idle();
-			Input.touches = new[] { Finger(centre.x - 100 - d, centre.y, TouchPhase.Moved), Finger(centre.x + 100 + d, centre.y, TouchPhase.Moved) };
-			Idle();
+			// the fingers part in two frames, then stay a frame
+			for (int i = 1; i <= 3; i++) {
+				Input.touches = new[] { Finger(centre.x - 100 - d * Math.Min(i, 2) / 2, centre.y, TouchPhase.Moved), Finger(centre.x + 100 + d * Math.Min(i, 2) / 2, centre.y, TouchPhase.Moved) };
+				Idle();
+			}
 			Input.touches = new Touch[0];
 			break;
 		case "gui":
@@ -192,16 +196,17 @@ public static class Program {
 
 	static Touch Finger(float x, float y, TouchPhase phase) => new Touch { position = new Vector2(x, y), phase = phase };
 
-	// presses the left button on the cube named NAME, moves by DX, DY pixels (DY up) in STEPS frames, releases
+	// presses the left button on the cube named NAME (on empty space, the bottom left corner, for "-"),
+	// moves by DX, DY pixels (DY up) in STEPS frames, releases
 	static void Drag(string name, float dx, float dy, int steps) {
 		BoxCollider box = null;
 		foreach (GameObject go in SceneManager.objects)
 			if (go.name == name && go.activeInHierarchy) box = go.GetComponent<BoxCollider>() ?? box;
-		if (box == null) {
+		if (box == null && name != "-") {
 			Console.WriteLine("no cube " + name + " shown");
 			return;
 		}
-		Vector3 p = Camera.main.WorldToScreenPoint(box.transform.TransformPoint(box.center));
+		Vector3 p = box == null ? Vector3.zero : Camera.main.WorldToScreenPoint(box.transform.TransformPoint(box.center));
 		Frame(EventType.MouseDown, p);
 		for (int i = 1; i <= steps; i++) Frame(EventType.MouseDrag, p + new Vector3(dx, dy, 0) * i / steps);
 		Frame(EventType.MouseUp, p + new Vector3(dx, dy, 0));

@@ -120,7 +120,7 @@ public class ControllerNumber : MonoBehaviour {
 
     float time = 0;
 
-    float fingerActionSensitivity = Screen.width * 0.05f;
+    float fingerActionSensitivity;
 
     //方向
     public Vector3 dirVector = Vector3.zero;
@@ -156,6 +156,7 @@ public class ControllerNumber : MonoBehaviour {
 	void Start () {
         time = 0;
         GetScreenSize();
+        fingerActionSensitivity = Screen.width * 0.05f;
         //需要读取图片模式
         Debug.Log("Tools.mod = " + Tools.mod);
         if (Tools.mod != LEVEL_MODE) {
@@ -331,6 +332,7 @@ public class ControllerNumber : MonoBehaviour {
         {
             first = Event.current.mousePosition;
             Debug.Log("点中 : " + first);
+            rotateObj = null;
             //射进该点后看是物体
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);//Mouse是鼠标，可换成参数Vector2 position  
             RaycastHit hit;
@@ -429,6 +431,8 @@ public class ControllerNumber : MonoBehaviour {
 			float scaleFactor = offSet / 1000f;
 			Camera.main.fieldOfView = Camera.main.fieldOfView + scaleFactor;
 			Camera.main.orthographicSize = Camera.main.orthographicSize + scaleFactor;
+			oldTouch1 = newTouch1;
+			oldTouch2 = newTouch2;
 			
 		}
 

@@ -48,6 +48,13 @@ public class PlayTests {
 	static string Arrangement() => string.Join(" ", Cubes.Select(c => c.name + c.transform.rotation));
 	static int Turns(string printed) => printed.Split("中心点").Length - 1;
 
+	// Controller: each slot's cube shows where the slot is (the box sits at the example's offset) and is named by it
+	static void SlotsHoldTheirCubes(Controller c) => Assert.All(c.dirDic, p => {
+		Assert.True((Child(p.Value.transform, "box").position - new Vector3(p.Key / 9 * 100 - 10, p.Key / 3 % 3 * 100 - 50, p.Key % 3 * 100 + 10)).magnitude < 0.01f);
+		Assert.Equal("" + p.Key, p.Value.name);
+		Assert.Same(c.transform, p.Value.transform.parent);
+	});
+
 	// a 1×1 board: read its cube's turn and flip it back
 	void Solve() {
 		Quaternion q = Cube("0").transform.rotation;
@@ -140,6 +147,9 @@ public class PlayTests {
 
 		string before = Arrangement();
 		Run("drag 4 150 0 2");
+		Assert.Equal(before, Arrangement());
+		// a tap on a cube, then a drag from empty space
+		Run("drag 4 30 0 1", "drag - 400 0");
 		Assert.Equal(before, Arrangement());
 	}
 
@@ -290,6 +300,7 @@ public class PlayTests {
 		Run("gui X0顺", "gui 重置");
 		Controller c = (Controller)Program.script;
 		Assert.Equal(27, Cubes.Length);
+		Assert.Equal(c.white, Colour(c.CubeList[0], "3"));
 		Assert.Equal(c.CubeList, Enumerable.Range(0, 27).Select(i => c.dirDic[i]));
 		Assert.All(c.CubeList, o => Assert.Equal(1f, o.transform.rotation.w));
 	}
@@ -299,6 +310,7 @@ public class PlayTests {
 		Start("Controller");
 		Assert.Equal(24, Turns(Run("gui 打乱")));
 		Assert.False(Finished("isFinishCube"));
+		SlotsHoldTheirCubes((Controller)Program.script);
 	}
 
 	[Fact]
@@ -316,13 +328,14 @@ public class PlayTests {
 	[Theory]
 	[InlineData("X0顺", 0, 6)]
 	[InlineData("Z1逆", 1, 7)]
+	[InlineData("Y0顺", 0, 2)]
 	public void LayerButtonsTurnTheLayerAndMoveItsSlots(string label, int slot, int made) {
 		Start("Controller");
 		Run("gui " + label);
 		Controller c = (Controller)Program.script;
 		Assert.Same(c.CubeList[made], c.dirDic[slot]);
 		Assert.Equal("" + slot, c.CubeList[made].name);
-		Assert.True(Math.Abs(c.CubeList[made].transform.rotation.w) < 0.999f);
+		Assert.Equal(0.7071, Math.Abs(c.CubeList[made].transform.rotation.w), 3);
 		Assert.Equal(1f, c.CubeList[26].transform.rotation.w);
 	}
 
@@ -335,9 +348,17 @@ public class PlayTests {
 		Assert.Equal(0.7071, Math.Abs(q.y), 3);
 		Assert.Equal(0.7071, Math.Abs(q.w), 3);
 		Assert.Equal(1f, c.CubeList[0].transform.rotation.w);
+		Assert.Same(c.CubeList[14], c.dirDic[4]);
 		Run("drag 1 0 200 1");
 		Assert.NotSame(c.CubeList[1], c.dirDic[1]);
 		Assert.Same(c.CubeList[0], c.dirDic[0]);
+		SlotsHoldTheirCubes(c);
+		// seen from above, a drag on a top cube turns the top layer
+		Camera.main.transform.position = new Vector3(90, 1000, 110);
+		Camera.main.transform.localRotation = Quaternion.Euler(new Vector3(90, 0, 0));
+		Run("drag 26 400 0");
+		Assert.Same(c.CubeList[24], c.dirDic[26]);
+		SlotsHoldTheirCubes(c);
 	}
 
 	[Fact]

@@ -87,7 +87,7 @@ public class Controller : MonoBehaviour {
 	/// <summary>
 	/// 触摸滑动灵敏度
 	/// </summary>
-	private float fingerActionSensitivity = Screen.width * 0.05f;
+	private float fingerActionSensitivity;
 	/// <summary>
 	/// 手指移动累加的角度
 	/// </summary>
@@ -121,6 +121,7 @@ public class Controller : MonoBehaviour {
 		DadyCube.transform.parent = transform;//父对象设置为子对象的父对象
 		cubeArray = new GameObject[maxSize, maxSize];//映射数组初始化
 		cubeTempArray = new GameObject[maxSize, maxSize];//临时映射数组初始化
+		fingerActionSensitivity = Screen.width * 0.05f;
 		Init();
 	}
 
@@ -180,7 +181,7 @@ public class Controller : MonoBehaviour {
 		if(GUI.Button(new Rect(10, 50, 100, 30), "重置")){
 				for(int i = 0 ; i < CubeList.Count ; i++)
 				{
-					Destroy(CubeList[i]);
+					DestroyImmediate(CubeList[i]);
 				}
 				CubeList.Clear();
 				WhiteCubeList.Clear();
@@ -237,8 +238,7 @@ public class Controller : MonoBehaviour {
 		DadyCube.transform.position = centerVec;
 Debug.Log("中心点：" + centerVec);
 		//立方体转动的方向
-		float offsetAngle = isClockWise ? -rotateSpeed : rotateSpeed;
-		offsetAngle = Time.deltaTime * offsetAngle;
+		float offsetAngle = isClockWise ? -rotateSize : rotateSize;
 		Debug.Log(CubeList[0].transform.parent);
 		//将每一行的立方体都绑定至父对象
 		for(int i=0;i<maxSize*maxSize;i++){
@@ -297,8 +297,7 @@ Debug.Log("中心点：" + centerVec);
 	//数组的水平转动
 	void ZRotate(bool isClockWise,int level){
 		
-		float offsetAngle = isClockWise ? -rotateSpeed : rotateSpeed;
-		offsetAngle = Time.deltaTime * offsetAngle;
+		float offsetAngle = isClockWise ? -rotateSize : rotateSize;
 		greenCenterVec = new Vector3( 50 * (maxSize - 2) +40, 50 * (maxSize - 2), 0);
 		DadyCube.transform.position = greenCenterVec;
 Debug.Log("中心点：" + greenCenterVec);
@@ -367,12 +366,12 @@ Debug.Log(""+dirDic[count] + dirDic[count].name);
 	void YRotate(bool isClockWise,int level){
 		//转动方向
 		float offsetAngle = isClockWise ? -rotateSpeed : rotateSpeed;
-		offsetAngle = Time.deltaTime * offsetAngle;
+		offsetAngle = isRoating ? Time.deltaTime * offsetAngle : (isClockWise ? -rotateSize : rotateSize);
 		blueCenterVec = new Vector3( 50 * (maxSize - 2) +40, 0,50 * (maxSize - 2) +60);
 		DadyCube.transform.position = blueCenterVec;
 Debug.Log("中心点：" + blueCenterVec);
 		Debug.Log(CubeList[0].transform.parent);
-		if(isRoating){
+		if(DadyCube.transform.childCount == 0){
 			int count =0;
 			for(int i = 0;i<maxSize;i++){
 				for(int k=0;k<maxSize;k++){
@@ -392,6 +391,40 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 
 Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.position);
 		angleTotal += offsetAngle;
+		if(!isRoating){
+			YRotateEnd(level);
+		}
+	}
+	/// <summary>
+	/// 取消绑定，按父对象转过的角度更新映射
+	/// </summary>
+	private void YRotateEnd(int level){
+		int turns = Mathf.RoundToInt(DadyCube.transform.localEulerAngles.y / rotateSize);
+		for(int i=0;i<maxSize;i++){
+			for(int j=0;j<maxSize;j++){
+				cubeArray[i,j] = dirDic[i*maxSize*maxSize + level*maxSize + j];
+				cubeArray[i,j].transform.parent = transform;
+			}
+		}
+		DadyCube.transform.localEulerAngles = Vector3.zero;
+		//每转90度（逆时针）映射转一次
+		for(int t=0;t<turns;t++){
+			for(int i=0;i<maxSize;i++){
+				for(int j=0;j<maxSize;j++){
+					cubeTempArray[i,j] = cubeArray[maxSize - j-1, i];
+				}
+			}
+			GameObject[,] swap = cubeArray;
+			cubeArray = cubeTempArray;
+			cubeTempArray = swap;
+		}
+		for(int i=0;i<maxSize;i++){
+			for(int j=0;j<maxSize;j++){
+				dirDic[i*maxSize*maxSize + level*maxSize + j] = cubeArray[i,j];
+				cubeArray[i,j].name = ""+(i*maxSize*maxSize + level*maxSize + j);
+			}
+		}
+		angleTotal = 0;
 	}
 
 	/// <summary>
@@ -564,7 +597,7 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 
 				//判断鼠标的方向，是垂直的还是水平的
 				if(Mathf.Abs(x) > Mathf.Abs(y)){
-					int level = int.Parse(rotateObj.name)/maxSize;
+					int level = int.Parse(rotateObj.name)/maxSize%maxSize;
 					if(x > 0){
 						YRotate(true,level);
 					}else{
@@ -573,6 +606,9 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 					}
 					first = second;
 				}else{
+					if(angleTotal != 0){
+						return;//水平转动还未松开
+					}
 					int level = int.Parse(rotateObj.name) % maxSize;
 					if(y > 0){
 						ZRotate(false,level);
@@ -604,6 +640,7 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 					rotateObj.transform.parent.transform.Rotate(Vector3.up, rotateSize - angleTotal % rotateSize);
 
 					}
+					YRotateEnd(int.Parse(rotateObj.name)/maxSize%maxSize);
 					angleTotal = 0;
 				}
 				

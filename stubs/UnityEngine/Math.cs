@@ -51,6 +51,14 @@ namespace UnityEngine {
 		}
 		// Unity's order: about z, then x, then y
 		public static Quaternion Euler(Vector3 e) => AngleAxis(e.y, Vector3.up) * AngleAxis(e.x, Vector3.right) * AngleAxis(e.z, Vector3.forward);
+		// in Unity's order, each in [0, 360)
+		public Vector3 eulerAngles {
+			get {
+				double ex = Math.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1)), ey = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
+				double ez = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+				return new Vector3((float)(ex * 180 / Math.PI + 360) % 360, (float)(ey * 180 / Math.PI + 360) % 360, (float)(ez * 180 / Math.PI + 360) % 360);
+			}
+		}
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -82,6 +90,7 @@ namespace UnityEngine {
 		public static float Abs(float f) => Math.Abs(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
+		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
 		// rounding for printing, with no "-0"
 		internal static string Round1(float f) => (Math.Round(f, 1) + 0.0).ToString("0.0");
 		internal static string Round2(float f) => (Math.Round(f, 2) + 0.0).ToString("0.00");

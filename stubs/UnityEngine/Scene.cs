@@ -20,7 +20,8 @@ namespace UnityEngine {
 			return copy;
 		}
 
-		public static void Destroy(Object obj) => DestroyImmediate(obj);
+		// as in Unity, the object stays (and Find finds it) till the end of the frame
+		public static void Destroy(Object obj) => SceneManager.destroyed.Add(obj);
 
 		// takes the object and its children out of the scene at once
 		public static void DestroyImmediate(Object obj) {
@@ -147,7 +148,7 @@ namespace UnityEngine {
 			set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 
-		public Vector3 localEulerAngles { set => localRotation = Quaternion.Euler(value); }
+		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 q = localPosition + localRotation * Vector3.Scale(localScale, p);
@@ -179,6 +180,13 @@ namespace UnityEngine.SceneManagement {
 	// so that what it made before (the prefabs) is outside the scene.
 	public static class SceneManager {
 		public static readonly List<GameObject> objects = new List<GameObject>();
+		internal static readonly List<Object> destroyed = new List<Object>();
+
+		// the host calls it at the end of each frame: what Destroy was given goes
+		public static void EndFrame() {
+			foreach (Object obj in destroyed) Object.DestroyImmediate(obj);
+			destroyed.Clear();
+		}
 	}
 }
 

@@ -38,7 +38,7 @@ public class Controller1 : MonoBehaviour
 	private float rotateSize=180f;
 	private int rotateDir=-1;
 	private int rotateIndex=-1;
-	private float fingerActionSensitivity= Screen.width*0.05f;
+	private float fingerActionSensitivity;
 	public Vector3 dirVector= Vector3.zero;
 	public Vector3 CenterVec= Vector3.zero;
 	private Vector2 first=Vector2.zero,second=Vector2.zero;
@@ -108,6 +108,7 @@ public class Controller1 : MonoBehaviour
 		PlayBGM();
 		time = 0;
 		GetScreenSize();
+		fingerActionSensitivity=Screen.width*0.05f;
 		Tools.Log("Tools.mod = " + Tools.mod);
 		if (Tools.mod != 0) 
 		{
@@ -286,6 +287,7 @@ public class Controller1 : MonoBehaviour
 			first = Event.current.mousePosition;
 //			获取射线返回值，进行检查  
 			Tools.Log("点中 : "+first);
+			rotateObj=null;
 			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);  
 			RaycastHit hit;  
 			bool isRaycast = Physics.Raycast (ray, out hit);  
