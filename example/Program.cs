@@ -168,7 +168,8 @@ public static class Program {
 			Idle();
 			// the fingers part in two frames, then stay a frame
 			for (int i = 1; i <= 3; i++) {
-				Input.touches = new[] { Finger(centre.x - 100 - d * Math.Min(i, 2) / 2, centre.y, TouchPhase.Moved), Finger(centre.x + 100 + d * Math.Min(i, 2) / 2, centre.y, TouchPhase.Moved) };
+				float apart = 100 + d * Math.Min(i, 2) / 2;
+				Input.touches = new[] { Finger(centre.x - apart, centre.y, TouchPhase.Moved), Finger(centre.x + apart, centre.y, TouchPhase.Moved) };
 				Idle();
 			}
 			Input.touches = new Touch[0];
