@@ -74,7 +74,7 @@ public class Controller : MonoBehaviour {
 	/// <summary>
 	/// 是否正在转动
 	/// </summary>
-	private bool isRoating;
+	private bool isRotating;
 	/// <summary>
 	/// 自动转动的速度
 	/// </summary>
@@ -366,7 +366,7 @@ Debug.Log(""+dirDic[count] + dirDic[count].name);
 	void YRotate(bool isClockWise,int level){
 		//转动方向
 		float offsetAngle = isClockWise ? -rotateSpeed : rotateSpeed;
-		offsetAngle = isRoating ? Time.deltaTime * offsetAngle : (isClockWise ? -rotateSize : rotateSize);
+		offsetAngle = isRotating ? Time.deltaTime * offsetAngle : (isClockWise ? -rotateSize : rotateSize);
 		blueCenterVec = new Vector3( 50 * (maxSize - 2) +40, 0,50 * (maxSize - 2) +60);
 		DadyCube.transform.position = blueCenterVec;
 Debug.Log("中心点：" + blueCenterVec);
@@ -391,7 +391,7 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 
 Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.position);
 		angleTotal += offsetAngle;
-		if(!isRoating){
+		if(!isRotating){
 			YRotateEnd(level);
 		}
 	}
@@ -590,9 +590,9 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 			float distance2 = x * x + y * y;
 			if(distance2 > fingerActionSensitivity*fingerActionSensitivity)
 			{
-				if(!isRoating)
+				if(!isRotating)
 				{
-					isRoating = true;
+					isRotating = true;
 				}
 
 				//判断鼠标的方向，是垂直的还是水平的
@@ -624,7 +624,7 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 		//鼠标松开
 		if(Event.current.type == EventType.MouseUp){
 			if(rotateObj != null){
-				isRoating = false;
+				isRotating = false;
 				//物体转动 鼠标转动的角度不是90的倍数的时候，就进行矫正
 				if(angleTotal != 0){
 					//余数小于一定值的时候，往小方向矫正

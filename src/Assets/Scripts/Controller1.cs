@@ -86,7 +86,7 @@ public class Controller1 : MonoBehaviour
 	private int LEVEL_MODE=0;
 	private int model;
 	private int status;
-	private bool isRoating;
+	private bool isRotating;
 	public GameObject rotateObj;
 	private float angleTotal;
 	private float time;
@@ -310,7 +310,7 @@ public class Controller1 : MonoBehaviour
 				if(Mathf.Abs(offsetX)>Mathf.Abs(offsetY))
 				{
 					rotateIndex=int.Parse(rotateObj.name)/maxY;
-					if(!isRoating)
+					if(!isRotating)
 					{
 						rotateDir=1;
 						dirVector=Vector3.up;
@@ -320,7 +320,7 @@ public class Controller1 : MonoBehaviour
 				}else
 				{
 					rotateIndex=int.Parse(rotateObj.name)%maxZ;
-					if(!isRoating)
+					if(!isRotating)
 					{
 						rotateDir=2;
 						dirVector=Vector3.forward;
@@ -359,8 +359,8 @@ public class Controller1 : MonoBehaviour
 	
 	private void Rotate ( bool isClockWise)
 	{
-		if (!isRoating) {
-			isRoating = true;
+		if (!isRotating) {
+			isRotating = true;
 			switch(rotateDir)
 			{
 			case 0:
@@ -451,7 +451,7 @@ public class Controller1 : MonoBehaviour
 			}
 
 			childCubeGO.transform.DetachChildren();
-			isRoating=false;
+			isRotating=false;
 			rotateDir=-1;
 			dirVector=Vector3.zero;
 			rotateIndex=-1;

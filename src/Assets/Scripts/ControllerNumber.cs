@@ -113,7 +113,7 @@ public class ControllerNumber : MonoBehaviour {
     int status;
 
     //是否正在旋转
-    bool isRoating = false;
+    bool isRotating = false;
     public GameObject rotateObj;
     //每次的总共角度
     float angleTotal = 0;
@@ -367,7 +367,7 @@ public class ControllerNumber : MonoBehaviour {
                 {
 
                     rotateIndex = int.Parse(rotateObj.name) / maxY;
-                    if (!isRoating)
+                    if (!isRotating)
                     {
                         rotateDir = 1;
                         dirVector = Vector3.up;
@@ -386,7 +386,7 @@ public class ControllerNumber : MonoBehaviour {
                 {
 
                     rotateIndex = int.Parse(this.rotateObj.name) % maxZ;
-                    if (!isRoating)
+                    if (!isRotating)
                     {
                         rotateDir = 2;
                         dirVector = Vector3.forward;
@@ -464,9 +464,9 @@ public class ControllerNumber : MonoBehaviour {
     //旋转方向相反
     void Rotate(bool isClockWise)
     {
-        if (!isRoating)
+        if (!isRotating)
         {
-            isRoating = true;
+            isRotating = true;
 
             //三个父类，效率最低
             switch (rotateDir)
@@ -574,7 +574,7 @@ public class ControllerNumber : MonoBehaviour {
             
 
             temp.transform.DetachChildren();
-            isRoating = false;
+            isRotating = false;
             rotateDir = -1;
             dirVector = Vector3.zero;
             rotateIndex = -1;
