@@ -94,8 +94,8 @@ public class Controller1 : MonoBehaviour
 
 	private void GetScreenSize(){
 		float scale=1f;
-		int height = (int)Mathf.CeilToInt(Screen.height * scale);
-		int width = (int)Mathf.CeilToInt(Screen.width * scale);
+		int height = Mathf.CeilToInt(Screen.height * scale);
+		int width = Mathf.CeilToInt(Screen.width * scale);
 		Tools.Log("height = " + height);
 		Tools.Log("width = " + width);
 		screenSize=new Vector2(width,height);
@@ -224,7 +224,7 @@ public class Controller1 : MonoBehaviour
 			{
 				for(int k=0;k<maxZ;k++)
 				{
-					GameObject dirCube=Instantiate(prefabCube,new Vector3(i*size,j*size,k*size),Quaternion.identity) as GameObject;
+					GameObject dirCube=Instantiate(prefabCube,new Vector3(i*size,j*size,k*size),Quaternion.identity);
 					dirCube.transform.localScale *=size/100;
 
 					GameObject item=GameObject.Find(dirCube.name+"/box/number");
@@ -499,7 +499,7 @@ public class Controller1 : MonoBehaviour
 	private void RotateAuto(){
 		bool dirIsUp=Mathf.FloorToInt(UnityEngine.Random.Range(0,2))==0;
 		bool rotateDir = Mathf.FloorToInt (UnityEngine.Random.Range (0f, 2f)) == 0;
-		int rotateIndex=Mathf.FloorToInt(UnityEngine.Random.Range(0f,(float)maxSize));
+		int rotateIndex=Mathf.FloorToInt(UnityEngine.Random.Range(0f,maxSize));
 		Tools.Log("isY ? "+dirIsUp+", 顺时针"+rotateDir+":第"+rotateIndex);
 		if(dirIsUp)
 		{

@@ -282,7 +282,7 @@ public class ControllerNumber : MonoBehaviour {
             {
                 for (int z = 0; z < maxZ; z++)
                 {
-                    GameObject newCube = GameObject.Instantiate(prefabCube, new Vector3(x * size, y * size, z * size), Quaternion.identity) as GameObject;
+                    GameObject newCube = GameObject.Instantiate(prefabCube, new Vector3(x * size, y * size, z * size), Quaternion.identity);
                     newCube.transform.localScale *= size / 100;
                     GameObject meshObj = GameObject.Find(newCube.name + "/box/" + "B");
                     meshObj.name = "" + meshObj.name + number;

@@ -20,7 +20,7 @@ public class CubeController : MonoBehaviour {
             {
                 for (float y = 0; y < maxY; y += 1.08f)
                 {
-                    CubeList.Add(Instantiate(CubePrefabList[Random.Range(0,CubePrefabList.Count)], new Vector3(x, y, z), Quaternion.identity) as GameObject);
+                    CubeList.Add(Instantiate(CubePrefabList[Random.Range(0,CubePrefabList.Count)], new Vector3(x, y, z), Quaternion.identity));
 
                 }
             }

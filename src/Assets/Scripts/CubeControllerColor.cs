@@ -17,7 +17,7 @@ public class CubeControllerColor : MonoBehaviour {
             {
                 for (float y = 0; y < maxY; y += 1.08f)
                 {
-                    GameObject cube = Instantiate(CubePrefab, new Vector3(x, y, z), Quaternion.identity) as GameObject;
+                    GameObject cube = Instantiate(CubePrefab, new Vector3(x, y, z), Quaternion.identity);
                     CubeList.Add(cube);
                     ColorCube(cube);
                 }
