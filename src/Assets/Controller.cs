@@ -532,12 +532,10 @@ Debug.Log("angle:"+DadyCube.transform.rotation +"position:" +DadyCube.transform.
 	private bool isFinishCube()
 	{
 		int count = 0;
-		string name;
 
 		for(float i=0;i<maxSize;i++){
 			for(float j=0;j<maxSize;j++){
 				for(float k=0;k<maxSize;k++){
-					name = ""+count;
 					if(dirDic[count] != CubeList[count])
 					{
 						return false;

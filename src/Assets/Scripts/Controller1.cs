@@ -425,23 +425,22 @@ public class Controller1 : MonoBehaviour
 				DadyCube.transform.Rotate(dirVector, (rotateSize - angleTotal % rotateSize),Space.Self);
 			}
 			
-			GameObject childCubeGO=DadyCube.transform.gameObject;
 			Tools.Log(string.Concat(index,",是否执行",Mathf.Abs(angleTotal)/rotateSize));
 			if(index%2==1)
 			{
 
-				Tools.Log("孩子个数："+childCubeGO.transform.childCount);
-				for(int i=0;i<childCubeGO.transform.childCount;i++)
+				Tools.Log("孩子个数："+DadyCube.transform.childCount);
+				for(int i=0;i<DadyCube.transform.childCount;i++)
 				{
-					string name=childCubeGO.transform.GetChild(i).name;
+					string name=DadyCube.transform.GetChild(i).name;
 					dirArray[i]=dirDic[int.Parse(name)];
 					
 				}
 				
-				for(int i=0;i<childCubeGO.transform.childCount;i++)
+				for(int i=0;i<DadyCube.transform.childCount;i++)
 				{
 					int num=int.Parse(dirArray[i].name);
-					dirDic[num]=dirArray[childCubeGO.transform.childCount-i-1];
+					dirDic[num]=dirArray[DadyCube.transform.childCount-i-1];
 				}
 				for(int i=0;i<dirDic.Count;i++)
 				{
@@ -450,7 +449,7 @@ public class Controller1 : MonoBehaviour
 				}
 			}
 
-			childCubeGO.transform.DetachChildren();
+			DadyCube.transform.DetachChildren();
 			isRotating=false;
 			rotateDir=-1;
 			dirVector=Vector3.zero;
@@ -595,7 +594,7 @@ public class Controller1 : MonoBehaviour
 	private GameObject CreateObj ()
 	{
 		GameObject obj = new GameObject ();
-		MeshFilter mf = obj.AddComponent<MeshFilter> ();
+		obj.AddComponent<MeshFilter> ();
 		MeshRenderer mr = obj.AddComponent<MeshRenderer> ();
 		mr.material = material;
 

@@ -160,9 +160,8 @@ public class ControllerNumber : MonoBehaviour {
         //需要读取图片模式
         Debug.Log("Tools.mod = " + Tools.mod);
         if (Tools.mod != LEVEL_MODE) {
-            int temp = Tools.level;
-            maxY = temp;
-            maxZ = temp;
+            maxY = Tools.level;
+            maxZ = Tools.level;
             model = TIME_MODE;
             current_level_text.enabled = false;
             best_level_text.enabled = false;
@@ -543,23 +542,22 @@ public class ControllerNumber : MonoBehaviour {
                     DadyCube.transform.Rotate(dirVector, rotateSize - angleTotal % rotateSize);// > 0
                 }
             }
-            GameObject temp = DadyCube.transform.gameObject;
             Debug.Log(count + ",是否执行" + (Mathf.Abs(angleTotal) / rotateSize));
 			if( count % 2 == 1) {
-                Debug.Log("孩子个数：" + temp.transform.childCount);
-                for (int i = 0; i < temp.transform.childCount; i++)
+                Debug.Log("孩子个数：" + DadyCube.transform.childCount);
+                for (int i = 0; i < DadyCube.transform.childCount; i++)
                 {
-                    string objName = temp.transform.GetChild(i).name;
+                    string objName = DadyCube.transform.GetChild(i).name;
                     dirArray[i] = dirDic[int.Parse(objName)];
                 }
 
 
-                for (int i = 0; i < temp.transform.childCount; i++)
+                for (int i = 0; i < DadyCube.transform.childCount; i++)
                 {
 
 
                     int name = int.Parse(dirArray[i].name);
-                    dirDic[name] = dirArray[temp.transform.childCount - i - 1];
+                    dirDic[name] = dirArray[DadyCube.transform.childCount - i - 1];
                 }
                 for (int i = 0; i < dirDic.Count; i++)
                 {
@@ -573,7 +571,7 @@ public class ControllerNumber : MonoBehaviour {
             
             
 
-            temp.transform.DetachChildren();
+            DadyCube.transform.DetachChildren();
             isRotating = false;
             rotateDir = -1;
             dirVector = Vector3.zero;
@@ -739,7 +737,7 @@ public class ControllerNumber : MonoBehaviour {
                 newSmallPart.transform.localScale
                     = new Vector3(material.mainTexture.width, material.mainTexture.height, 1);
                 x += 160;
-                newSmallPart.transform.parent = this.transform.parent; ;
+                newSmallPart.transform.parent = this.transform.parent;
                 newSmallPart.transform.localPosition = new Vector3(x, y, 1);
                 newSmallPart.transform.name = i + " , " + j;
             }
@@ -757,7 +755,7 @@ public class ControllerNumber : MonoBehaviour {
     GameObject CreateObj()
     {
         GameObject newObj = new GameObject();
-        MeshFilter meshFilter = newObj.AddComponent<MeshFilter>();
+        newObj.AddComponent<MeshFilter>();
         MeshRenderer meshRender = newObj.AddComponent<MeshRenderer>();
         meshRender.material = material;
         return newObj;
@@ -813,8 +811,7 @@ public class ControllerNumber : MonoBehaviour {
 
     bool isFinished()
     {
-        int size = dirDic.Count;
-        for (int i = 0; i < size; i++)
+        for (int i = 0; i < dirDic.Count; i++)
         {
             GameObject box = GameObject.Find(dirDic[i].name + "/box/" + "B" + dirDic[i].name);
             if (box == null)
