@@ -110,7 +110,7 @@ public class Controller1 : MonoBehaviour
 		GetScreenSize();
 		fingerActionSensitivity=Screen.width*0.05f;
 		Tools.Log("Tools.mod = " + Tools.mod);
-		if (Tools.mod != 0) 
+		if (Tools.mod != LEVEL_MODE) 
 		{
 			maxY=Tools.level;
 			maxZ=Tools.level;
@@ -458,7 +458,7 @@ public class Controller1 : MonoBehaviour
 			rotateObj=null;
 			angleTotal=0;
 			dirArray = new GameObject[maxX*maxSize];
-			DadyCube.transform.localEulerAngles = new Vector3(0,0,0);
+			DadyCube.transform.localEulerAngles = Vector3.zero;
 			if (isFinished ()) 
 			{ 
 				Tools.Log ("完成？");
@@ -552,7 +552,7 @@ public class Controller1 : MonoBehaviour
 
 		DadyCube.transform.DetachChildren();
 		dirArray = new GameObject[maxX*maxSize];
-		DadyCube.transform.localEulerAngles = new Vector3(0,0,0);
+		DadyCube.transform.localEulerAngles = Vector3.zero;
 		dirVector=Vector3.zero;
 	}
 

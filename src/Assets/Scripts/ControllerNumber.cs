@@ -192,7 +192,7 @@ public class ControllerNumber : MonoBehaviour {
             DestroyAll();
             Init();
             status = STATUS_WAIT;
-            playBtn.transform.localScale = new Vector3(1, 1, 1);
+            playBtn.transform.localScale = Vector3.one;
         };
         //返回游戏监听
         backAction = () =>
@@ -209,7 +209,7 @@ public class ControllerNumber : MonoBehaviour {
             ChangeLevel(1);
             Init();
             status = STATUS_WAIT;
-            playBtn.transform.localScale = new Vector3(1, 1, 1);
+            playBtn.transform.localScale = Vector3.one;
         };
         //缩小
         minusAction = () =>
