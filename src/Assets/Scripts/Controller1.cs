@@ -229,9 +229,9 @@ public class Controller1 : MonoBehaviour
 
 					GameObject item=GameObject.Find(dirCube.name+"/box/number");
 					item.GetComponent<TextMesh>().text=string.Empty+(maxSize*maxSize-index);
-					GameObject GO=GameObject.Find(dirCube.name+"/box/B");
+					GameObject meshObj=GameObject.Find(dirCube.name+"/box/B");
 
-					GO.name=string.Empty+GO.name+index;
+					meshObj.name=string.Empty+meshObj.name+index;
 
 
 					dirCube.name=string.Empty+index;
@@ -293,9 +293,9 @@ public class Controller1 : MonoBehaviour
 			bool isRaycast = Physics.Raycast (ray, out hit);  
 			Debug.DrawLine (ray.origin, hit.point);  
 			if (isRaycast) {  
-				GameObject ohj =hit.collider.gameObject;
-				rotateObj=ohj;
-				Tools.Log("射中"+ohj.name);
+				GameObject obj =hit.collider.gameObject;
+				rotateObj=obj;
+				Tools.Log("射中"+obj.name);
 			}  
 		}
 		if (Event.current.type == EventType.MouseDrag) {
@@ -409,7 +409,7 @@ public class Controller1 : MonoBehaviour
 		MoveCubeAudio();
 		if(angleTotal!=0)
 		{
-			int index=(int)(Mathf.Abs(angleTotal)/rotateSize);
+			int count=(int)(Mathf.Abs(angleTotal)/rotateSize);
 			float differenceValue=Mathf.Abs(angleTotal) % rotateSize;
 			if(differenceValue<rotateSize/3)
 			{
@@ -417,7 +417,7 @@ public class Controller1 : MonoBehaviour
 				DadyCube.transform.Rotate(dirVector, -angleTotal % rotateSize,Space.Self);
 			}else
 			{
-				index++;
+				count++;
 				if(angleTotal<0)
 				{
 					DadyCube.transform.Rotate(dirVector, Mathf.Abs(angleTotal % rotateSize)-rotateSize,Space.Self);
@@ -425,8 +425,8 @@ public class Controller1 : MonoBehaviour
 				DadyCube.transform.Rotate(dirVector, (rotateSize - angleTotal % rotateSize),Space.Self);
 			}
 			
-			Tools.Log(string.Concat(index,",是否执行",Mathf.Abs(angleTotal)/rotateSize));
-			if(index%2==1)
+			Tools.Log(string.Concat(count,",是否执行",Mathf.Abs(angleTotal)/rotateSize));
+			if(count%2==1)
 			{
 
 				Tools.Log("孩子个数："+DadyCube.transform.childCount);
@@ -454,7 +454,7 @@ public class Controller1 : MonoBehaviour
 			rotateDir=-1;
 			dirVector=Vector3.zero;
 			rotateIndex=-1;
-			index=0;
+			count=0;
 			rotateObj=null;
 			angleTotal=0;
 			dirArray = new GameObject[maxX*maxSize];
@@ -497,9 +497,9 @@ public class Controller1 : MonoBehaviour
 
 	private void RotateAuto(){
 		bool dirIsUp=Mathf.FloorToInt(UnityEngine.Random.Range(0,2))==0;
-		bool rotateDir = Mathf.FloorToInt (UnityEngine.Random.Range (0f, 2f)) == 0;
+		bool isClockWise = Mathf.FloorToInt (UnityEngine.Random.Range (0f, 2f)) == 0;
 		int rotateIndex=Mathf.FloorToInt(UnityEngine.Random.Range(0f,maxSize));
-		Tools.Log("isY ? "+dirIsUp+", 顺时针"+rotateDir+":第"+rotateIndex);
+		Tools.Log("isY ? "+dirIsUp+", 顺时针"+isClockWise+":第"+rotateIndex);
 		if(dirIsUp)
 		{
 			
@@ -529,7 +529,7 @@ public class Controller1 : MonoBehaviour
 			}
 
 		}
-		float dir=rotateDir?-1:1;
+		float dir=isClockWise?-1:1;
 		Tools.Log("childCount "+DadyCube.transform.childCount);
 		DadyCube.transform.Rotate(dirVector, rotateSize*dir,Space.Self);
 		for(int i=0;i<DadyCube.transform.childCount;i++)
