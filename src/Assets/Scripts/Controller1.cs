@@ -425,7 +425,7 @@ public class Controller1 : MonoBehaviour
 				DadyCube.transform.Rotate(dirVector, (rotateSize - angleTotal % rotateSize),Space.Self);
 			}
 			
-			Tools.Log(string.Concat(count,",是否执行",Mathf.Abs(angleTotal)/rotateSize));
+			Tools.Log(count+",是否执行"+Mathf.Abs(angleTotal)/rotateSize);
 			if(count%2==1)
 			{
 
@@ -559,7 +559,7 @@ public class Controller1 : MonoBehaviour
 	private void ShowDirDic ()
 	{
 		foreach (KeyValuePair<int,GameObject> entry in dirDic) {
-			Tools.Log(string.Concat(entry.Key," - ",entry.Value));
+			Tools.Log(entry.Key+" - "+entry.Value);
 		}
 	}
 	private int Max (int x, int y)
