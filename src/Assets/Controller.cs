@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
 using System.Collections.Generic;

@@ -189,8 +189,3 @@ namespace UnityEngine.SceneManagement {
 		}
 	}
 }
-
-namespace UnityEngine.Networking {
-	// Controller.cs imports this namespace and calls nothing in it.
-	static class Nothing { }
-}
